@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Prime31;
 
 /// <summary>
 /// Accessory screen: pages of three items, each gated first by a level limit (Release) and then by

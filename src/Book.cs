@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Prime31;
 
 /// <summary>
 /// Picture book: pages of character pictures that are revealed once unlocked.
@@ -90,6 +89,6 @@ public class Book : MonoBehaviour {
     }
 	
 	public void OnSelect(string num){
-		
+		GameManager.Instance.stManager.DetailUIOpen(num);
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Prime31;
 
 /// <summary>
 /// Training dummy screen with the same level and purchase gating as the accessory screen, but no

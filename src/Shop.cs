@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Prime31;
 
 /// <summary>
 /// Shop: three pages, purchase buttons and the consumable item count.

@@ -10,5 +10,6 @@ public class SortingLayerSetter : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
 	{
+		GetComponent<Renderer>().sortingLayerName = _sortingLayerName;
 	}
 }

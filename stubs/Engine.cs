@@ -84,6 +84,8 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
 
+		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
+
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type type)
@@ -260,6 +262,12 @@ namespace UnityEngine
 
 		/// <summary>Exceptions thrown by the scripts; like Unity, the engine logs them and goes on.</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
+
+		/// <summary>The scene's objects, in the order they were made.</summary>
+		public static IReadOnlyList<GameObject> Objects { get { return objects; } }
+
+		/// <summary>Runs the start's own call into the scripts, logging what it throws as Unity does.</summary>
+		public static void Invoke(Action action) { Run(action); }
 
 		/// <summary>Forgets the scene, the clock and the plug-in stand-ins' state, for a new start.</summary>
 		public static void Reset()

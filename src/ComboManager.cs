@@ -8,7 +8,7 @@ public class ComboManager : MonoBehaviour
 	[SerializeField]
 	private int count;
 	[SerializeField]
-	private float comboTime = 1.5f;
+	private float comboTime = 2f;
 	[SerializeField]
 	private GameObject comboObj;
 	[SerializeField]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,9 @@ public sealed class Play : IDisposable
 		return s;
 	}
 
+	/// <summary>The indexes of the dummies (targets 0 to 4) now out.</summary>
+	public int[] Dummies() { return Enumerable.Range(0, 5).Where(i => Scene.AllObjects().First(g => g.name == i.ToString()).activeSelf).ToArray(); }
+
 	public T Field<T>(object target, string name) { return Scene.Get<T>(target, name); }
 
 	/// <summary>Quits (PlayerPrefs are saved) and starts again from the same folder.</summary>
@@ -50,16 +54,24 @@ public sealed class Play : IDisposable
 		return this;
 	}
 
-	/// <summary>A saved game past the tutorial: story, money and level as given.</summary>
-	public static Play Saved(int story = 1, int money = 0, int level = 1, int seed = 1)
+	/// <summary>A saved game past the tutorial: story, money and level as given, and other keys and ints.</summary>
+	public static Play Saved(int story = 1, int money = 0, int level = 1, params object[] more)
 	{
-		Play p = new Play(seed);
+		Play p = new Play();
 		PlayerPrefs.SetInt("PlayerPrefsStory", story);
 		PlayerPrefs.SetInt("PlayerPrefsCurrency_free", money);
 		PlayerPrefs.SetInt("PlayerPrefsLevel", level);
+		for (int i = 0; i < more.Length; i += 2)
+		{
+			if (more[i + 1] is float f) PlayerPrefs.SetFloat((string)more[i], f);
+			else if (more[i + 1] is string s) PlayerPrefs.SetString((string)more[i], s);
+			else PlayerPrefs.SetInt((string)more[i], (int)more[i + 1]);
+		}
 		PlayerPrefs.Save();
 		Engine.Reset();
-		return p.Restart();
+		p.Restart();
+		p.Out();
+		return p;
 	}
 
 	public void Dispose()

@@ -1,0 +1,60 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SkillAndAttackTests
+{
+	[Fact]
+	public void SpecialAttackKnocksEveryDummyWithFiveTimesBonus()
+	{
+		using (Play p = Play.Saved(1, 0, 3, "PlayerPrefsMySkill", 1, "PlayerPrefsSPGauge", 1f))
+		{
+			p.Do("wait 3.5");
+			int n = p.Dummies().Length;
+			p.Do("call GameManager.SPCutIn\nwait 6");
+			string log = p.Out();
+			Assert.Contains("[sound] cutInSE", log);
+			Assert.Contains("COMBO : " + n, log);
+			Assert.True(p.Gm.spGauge < 1f);
+			// Each knock pays 5 and the chain pays level 3 * 5 * n, times 5 after the cut-in.
+			Assert.Equal(5 * n + 3 * 5 * n * 5, p.Gm.getCurrencyFree());
+		}
+	}
+
+	[Fact]
+	public void HengeTransformsAndUnlocksItsBookEntry()
+	{
+		for (int seed = 1; ; seed++)
+		{
+			using (Play p = Play.Saved(1, 0, 3, "PlayerPrefsMySkill", 2, "PlayerPrefsSPGauge", 1f))
+			{
+				Random.InitState(seed);
+				p.Do("call GameManager.SPCutIn");
+				Assert.Equal(p.Gm.myHenge, PlayerPrefs.GetInt("PlayerPrefsMyHenge"));
+				if (p.Gm.myHenge == 0) continue;
+				Assert.False(p.Gm.bookLocks[new[] { 0, 5, 6, 7, 8, 9 }[p.Gm.myHenge]]);
+				Assert.True(p.Field<SpriteRenderer>(p.Gm.objManager.player, "tail").gameObject.activeSelf);
+				return;
+			}
+		}
+	}
+
+	[Fact]
+	public void ItemStartsEnemyAttackAndIsRefusedWhileItRuns()
+	{
+		using (Play p = Play.Saved(1, 0, 1, "PlayerPrefsConsumeItem", 2))
+		{
+			p.Do("call GameManager.useConsumeItem\nwait 5");
+			Assert.Equal(1, p.Gm.consumeItem);
+			Assert.Contains("StartEnemyAttack", p.Out());
+			Assert.Equal(6, Enumerable.Range(5, 6).Count(i => Scene.AllObjects().First(g => g.name == i.ToString()).activeSelf));
+			p.Do("call GameManager.useConsumeItem\nshow");
+			Assert.Equal(1, p.Gm.consumeItem);
+			Assert.Contains("itemStopDialog", p.Out());
+			p.Do("wait 16");
+			Assert.False(p.Gm.objManager.enemyAttackFlag);
+			Assert.Equal(0, Enumerable.Range(5, 6).Count(i => Scene.AllObjects().First(g => g.name == i.ToString()).activeSelf));
+			Assert.Contains("CountStart", p.Out());
+		}
+	}
+}

@@ -33,7 +33,7 @@ public class SkillAndAttackTests
 				Assert.Equal(p.Gm.myHenge, PlayerPrefs.GetInt("PlayerPrefsMyHenge"));
 				if (p.Gm.myHenge == 0) continue;
 				Assert.False(p.Gm.bookLocks[new[] { 0, 5, 6, 7, 8, 9 }[p.Gm.myHenge]]);
-				Assert.True(p.Field<SpriteRenderer>(p.Gm.objManager.player, "tail").gameObject.activeSelf);
+				Assert.Equal("henge_heads" + (p.Gm.myHenge - 1), p.Field<SpriteRenderer>(p.Gm.objManager.player, "head").sprite.name);
 				return;
 			}
 		}

@@ -95,15 +95,18 @@ public static class Runner
 	private static Component Component(string typeName)
 	{
 		Component[] all = Scene.AllObjects().SelectMany(g => g.GetComponents<Component>()).Where(c => c.GetType().Name == typeName).ToArray();
-		return all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
+		Component c = all.FirstOrDefault(x => x.gameObject.activeInHierarchy);
+		if (c == null) Console.WriteLine(all.Length == 0 ? "no " + typeName : typeName + " is not on screen");
+		return c;
 	}
 
-	/// <summary>What a UI button or an animation event does: a public method of the scene's Type.</summary>
+	/// <summary>What a UI button or an animation event does: a public method of the scene's active Type.</summary>
 	private static void Call(string target, string[] args)
 	{
 		string[] parts = target.Split('.');
 		Component c = Component(parts[0]);
 		MethodInfo m = c == null ? null : c.GetType().GetMethods().FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == args.Length);
+		if (c == null) return;
 		if (m == null) { Console.WriteLine("no method " + target); return; }
 		object[] values = m.GetParameters().Select((p, i) => Arg(p.ParameterType, args[i])).ToArray();
 		Engine.Invoke(() => m.Invoke(c, values));
@@ -122,6 +125,7 @@ public static class Runner
 	private static void Type(string typeName, string text)
 	{
 		Component c = Component(typeName);
+		if (c == null) return;
 		UIInput input = Scene.Get<UIInput>(c, "input");
 		input.value = text;
 		Engine.Invoke(() => c.GetType().GetMethod("OnChange").Invoke(c, null));

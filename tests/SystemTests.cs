@@ -27,11 +27,11 @@ public class SystemTests
 	{
 		using (Play p = Play.Saved())
 		{
-			p.Do("call UIManager.OnShop\ncall UIManager.LeftUIClose\ncall RaceSE.count1");
+			p.Do("call UIManager.OnShop\ncall UIManager.LeftUIClose\ncall GameManager.CheerSE");
 			string log = p.Out();
 			Assert.Contains("[music] bgm_menu", log);
 			Assert.Contains("[music] bgm_home", log);
-			Assert.Contains("[sound] countSE1", log);
+			Assert.Contains("[sound] cheerSE", log);
 		}
 	}
 
@@ -62,7 +62,8 @@ public class SystemTests
 		{
 			Assert.True(File.Exists(Path.Combine(p.Dir, "screenshot.png")));
 			Assert.Equal("UI", Scene.AllObjects().First(g => g.name == "Frame").GetComponent<SpriteRenderer>().sortingLayerName);
-			p.Do("call UIManager.OnShowRace\nwait 1\ncall Confettis.EmitConfettis\nwait 7");
+			p.Do("call UIManager.OnShowRace\nwait 1\ncall Confettis.EmitConfettis\ncall RaceSE.count1\nwait 7");
+			Assert.Contains("[sound] countSE1", p.Out());
 			Assert.Equal(200, Scene.AllObjects().Where(g => g.name.StartsWith("particles")).Sum(g => g.GetComponent<ParticleSystem>().particleCount));
 			Transform bg1 = p.Field<Transform>(p.Gm.uiManager.GetComponentIn<BacksScroll>(), "bg1");
 			Assert.InRange(bg1.position.x, 0f, 4f);

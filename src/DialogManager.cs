@@ -192,17 +192,7 @@ public class DialogManager : MonoBehaviour
 	/// </summary>
 	public void ShowCutIn(){
 		SingletonMonoBehaviourFast<GameManager>.Instance.CutInSE();
-		cutIn.gameObject.SetActive(true);
-		cutIn.Play("cutIn");
-		StartCoroutine("CutInEnd");
-	}
-
-	private IEnumerator CutInEnd(){
-		while(cutIn.isPlaying){
-			yield return new WaitForEndOfFrame();
-		}
-		cutIn.gameObject.SetActive(false);
-		SingletonMonoBehaviourFast<GameManager>.Instance.objManager.OnSPAttack();
+		PlayCutIn(cutIn, "cutIn");
 	}
 
 	/// <summary>
@@ -210,29 +200,28 @@ public class DialogManager : MonoBehaviour
 	/// </summary>
 	public void ShowEACutIn(){
 		SingletonMonoBehaviourFast<GameManager>.Instance.FeverInSE();
-		eaCutIn.gameObject.SetActive(true);
-		eaCutIn.Play("eaCutIn");
-		StartCoroutine("EACutInEnd");
-	}
-
-	private IEnumerator EACutInEnd(){
-		while(eaCutIn.isPlaying){
-			yield return new WaitForEndOfFrame();
-		}
-		eaCutIn.gameObject.SetActive(false);
-		SingletonMonoBehaviourFast<GameManager>.Instance.objManager.StartEnemyAttack();
+		PlayCutIn(eaCutIn, "eaCutIn");
 	}
 
 	public void EndEACutIn(){
-		eaEndCutIn.gameObject.SetActive(true);
-		eaEndCutIn.Play("eaEndCutIn");
-		StartCoroutine("EAEndCutInEnd");
+		PlayCutIn(eaEndCutIn, "eaEndCutIn");
 	}
 
-	private IEnumerator EAEndCutInEnd(){
-		while(eaEndCutIn.isPlaying){
+	private void PlayCutIn(Animation anime, string clip){
+		anime.gameObject.SetActive(true);
+		anime.Play(clip);
+		StartCoroutine("CutInEnd", anime);
+	}
+
+	private IEnumerator CutInEnd(Animation anime){
+		while(anime.isPlaying){
 			yield return new WaitForEndOfFrame();
 		}
-		eaEndCutIn.gameObject.SetActive(false);
+		anime.gameObject.SetActive(false);
+		if(anime == cutIn){
+			SingletonMonoBehaviourFast<GameManager>.Instance.objManager.OnSPAttack();
+		}else if(anime == eaCutIn){
+			SingletonMonoBehaviourFast<GameManager>.Instance.objManager.StartEnemyAttack();
+		}
 	}
 }

@@ -425,8 +425,8 @@ public class UIManager : MonoBehaviour
 			rankLabel.text = "勝利";
 			SingletonMonoBehaviourFast<GameManager>.Instance.CheerSE();
 			animations[charaNum].Play("ninja_rejoice");
-			// Payout rounds up, e.g. bet 101 at x1.5 gives 152; the stake is not returned on top.
-			sum = Mathf.CeilToInt(bet * myRates[charaNum]);
+			// Payout is the bet times the shown rate (whole tenths), rounded up, e.g. bet 101 at x1.5 gives 152; the stake is not returned on top.
+			sum = Mathf.CeilToInt(bet * Mathf.RoundToInt(myRates[charaNum] * 10f) / 10f);
 		}else{
 			rankLabel.text = "敗北";
 			sum = 0;

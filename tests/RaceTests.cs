@@ -30,7 +30,23 @@ public class RaceTests
 			float rate = p.Field<float[]>(p.Gm.uiManager, "myRates")[1];
 			bool won = p.Field<UILabel>(p.Gm.uiManager, "rankLabel").text == "勝利";
 			p.Do("call UIManager.HideResult");
-			Assert.Equal(19000 + (won ? Mathf.CeilToInt(1000 * rate) : 0), p.Gm.getCurrencyFree());
+			Assert.Equal(19000 + (won ? Mathf.RoundToInt(1000 * rate) : 0), p.Gm.getCurrencyFree());
+		}
+	}
+
+	[Fact]
+	public void WinPaysBetTimesShownRateRoundedUp()
+	{
+		using (Play p = Play.Saved(1, 0, 2))
+		{
+			UIManager ui = p.Gm.uiManager;
+			foreach (int[] c in new[] { new[] { 25, 24, 60 }, new[] { 15000, 43, 64500 }, new[] { 101, 15, 152 } })
+			{
+				Scene.Set(ui, "bet", c[0]);
+				p.Field<float[]>(ui, "myRates")[0] = c[1] / 10f;
+				ui.ShowResult(1, new[] { 0, 1, 2, 3 });
+				Assert.Equal(c[2].ToString(), p.Field<UILabel>(ui, "winningsLabel").text);
+			}
 		}
 	}
 }

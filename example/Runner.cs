@@ -103,12 +103,16 @@ public static class Runner
 	/// <summary>What a UI button or an animation event does: a public method of the scene's active Type.</summary>
 	private static void Call(string target, string[] args)
 	{
+		if (target.StartsWith("GameManager.BuyConsumeItem") || target.StartsWith("GameManager.InitBuyNonConsumeItem"))
+		{ Console.WriteLine(target + ": only billing's answer grants that"); return; }
 		string[] parts = target.Split('.');
 		Component c = Component(parts[0]);
 		MethodInfo m = c == null ? null : c.GetType().GetMethods().FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == args.Length);
 		if (c == null) return;
 		if (m == null) { Console.WriteLine("no method " + target); return; }
 		object[] values = m.GetParameters().Select((p, i) => Arg(p.ParameterType, args[i])).ToArray();
+		Transform hidden = values.OfType<Transform>().FirstOrDefault(t => !t.gameObject.activeInHierarchy);
+		if (hidden != null) { Console.WriteLine(hidden.name + " is not on screen"); return; }
 		Engine.Invoke(() => m.Invoke(c, values));
 		Engine.Step();
 	}

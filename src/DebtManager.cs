@@ -20,8 +20,9 @@ public class DebtManager : MonoBehaviour
 	void Start () {
 		if( SingletonMonoBehaviourFast<GameManager>.Instance.clearFlag ){
 			ClearMode();
+		}else{
+			setDebtNum();
 		}
-		setDebtNum();
 	}
 
 	public void ClearMode(){

@@ -53,8 +53,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -279,8 +277,8 @@ namespace UnityEngine
 			}
 			objects.Clear(); invokes.Clear(); routines.Clear(); pendingStart.Clear(); contacts.Clear(); Exceptions.Clear();
 			loaded = false; frame = 0; now = 0;
-			Time.time = Time.realtimeSinceStartup = Time.deltaTime = 0f;
-			Input.SetPointer(false, Vector3.zero);
+			Time.time = Time.deltaTime = 0f;
+			Time.clock.Restart();
 			Input.SetPointer(false, Vector3.zero);
 			DG.Tweening.DOTween.Clear();
 			UM_InAppPurchaseManager.Reset();
@@ -298,7 +296,7 @@ namespace UnityEngine
 		{
 			frame++;
 			now = frame * (double)FrameTime;
-			Time.time = Time.realtimeSinceStartup = (float)now;
+			Time.time = (float)now;
 			Time.deltaTime = FrameTime;
 			foreach (MonoBehaviour m in pendingStart.ToArray())
 			{

@@ -1,7 +1,7 @@
 // Stand-in for the Google Analytics plug-in: prints each hit it would send.
 using System;
 
-public enum GoogleAnalyticsHitType { EVENT, SCREENVIEW }
+public enum GoogleAnalyticsHitType { EVENT }
 
 public static class GoogleAnalytics
 {

@@ -1,5 +1,6 @@
-// Stand-in for the Lobi ranking SDK (Kayac.Lobi.SDK): keeps the scores sent to each ranking on
-// this machine, answers the callback by message, and prints the ranking it would present.
+// Stand-in for the Lobi ranking SDK (Kayac.Lobi.SDK): keeps the scores sent to each ranking in
+// memory while the program runs, answers the callback by message, and prints the ranking it would
+// present.
 using System;
 using System.Collections.Generic;
 using System.Linq;

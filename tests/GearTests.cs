@@ -30,7 +30,9 @@ public class GearTests
 	{
 		using (Play p = Play.Saved(1, 1500, 3))
 		{
-			p.Do("call UIManager.OnClothes\nwait 3\ncall TabManager.OnAccessory\nwait 0.5\ncall Accessory.OnSelectAccessory a1 1");
+			p.Do("call UIManager.OnClothes\nwait 3\ncall TabManager.OnAccessory\nwait 0.5\ncall Accessory.OnSelectAccessory a5 5\nshow");
+			Assert.DoesNotContain("両", p.Out());
+			p.Do("call Accessory.OnSelectAccessory a1 1");
 			p.Do("call GameManager.successBuy\ncall GameManager.UpdateTab\ncall Accessory.OnSelectAccessory a1 1\ncall Accessory.OnSetAccessory");
 			Assert.False(p.Gm.accessoryLocks[1]);
 			Assert.Equal(1, p.Gm.myAccessory);

@@ -12,7 +12,7 @@ public class MenuTests
 			p.Do("call UIManager.OnShop\nwait 0.5\ncall Shop.OnRight\nshow");
 			Assert.Contains("count: 2", p.Out());
 			Assert.True(p.Field<GameObject>(p.Gm.uiManager.GetComponentIn<Shop>(), "arrowL").activeSelf);
-			p.Do("call PurcharseManager.BuyItem1\ncall PurcharseManager.BuyNonConsume2\ncall PurcharseManager.Restore");
+			p.Do("call PurcharseManager.BuyItem1\ncall PurcharseManager.BuyNonConsume2\ncall PurcharseManager.Restore\ncall GameManager.BuyConsumeItem1\ncall GameManager.InitBuyNonConsumeItem2");
 			string log = p.Out();
 			Assert.Contains("ninzeni_charge06 purchase Failed", log);
 			Assert.Contains("nothing to restore", log);
@@ -47,8 +47,8 @@ public class MenuTests
 		using (Play p = Play.Saved(1, 0, 1))
 		{
 			p.Do("call UIManager.OnSetting\nwait 0.5\ncall Setting.soundOFF\ncall UIManager.OnCredit\ncall UIManager.OnSettingBack\ncall GameManager.PUSH_ONOFF");
-			Assert.Equal(0, PlayerPrefs.GetInt("PlayerPrefsBgm"));
-			Assert.Equal(0, PlayerPrefs.GetInt("PlayerPrefsPush"));
+			Assert.Equal(0, PlayerPrefs.GetInt("PlayerPrefsBgm", 1));
+			Assert.Equal(0, PlayerPrefs.GetInt("PlayerPrefsPush", 1));
 			Assert.Equal(0f, NGUITools.soundVolume);
 			p.Out();
 			p.Do(string.Concat(Enumerable.Repeat("call Setting.tap\n", 20)) + "call UIManager.LeftUIClose");

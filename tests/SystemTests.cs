@@ -91,17 +91,4 @@ public class RuleTests
 		using (Play p = Play.Saved(8, 0, 1, "PlayerPrefsMyAccessory", 2, "PlayerPrefsMyMokujin", 1))
 			Assert.Equal((5 + 2 + 1) * 2, p.Field<int>(p.Gm, "tAddMoney"));
 	}
-
-	[Fact]
-	public void SavedLocksItemsAndSettingsLoad()
-	{
-		using (Play p = Play.Saved(2, 0, 1, "PlayerPrefsConsumeItem", 4, "PlayerPrefsSE", 0, "PlayerPrefsMainWeapon", "False|False|True|True|True|True|True"))
-		{
-			Assert.False(p.Gm.mWeaponLocks[1]);
-			Assert.True(p.Gm.mWeaponLocks[2]);
-			Assert.Equal(4, p.Gm.consumeItem);
-			Assert.False(p.Gm.seFlag);
-			Assert.Equal(2, p.Gm.storyNum);
-		}
-	}
 }

@@ -169,10 +169,10 @@ public class ObjectManager : MonoBehaviour {
 			if(startFlag){
 				return;
 			}
-			startFlag = true;
 			if(raceObj.activeSelf){
 				return;
 			}
+			startFlag = true;
 			StartCoroutine("OnReadyEnemyAttack");
 		}else{
 			int createCount = SingletonMonoBehaviourFast<GameManager>.Instance.nonConsumeItem3 ? 5 : Random.Range(2, 6);

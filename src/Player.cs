@@ -314,11 +314,15 @@ public class Player : MonoBehaviour {
 
     /// <summary>
     /// Wandering resumes through the delayed path, so the hero stands still for 1.25 seconds after
-    /// showing.
+    /// showing. A special move that hiding stopped, or that could not start while hidden, starts
+    /// again instead and resumes wandering when it ends.
     /// </summary>
     public void OnShow() {
         gameObject.SetActive(true);
-        OnMoveComplete();
+        if (spFlag)
+            OnSPAttack();
+        else
+            OnMoveComplete();
     }
 
     /// <summary>

@@ -174,14 +174,14 @@ public class RaceManager : MonoBehaviour {
 			icons[i++].spriteName = "icon" + h.chara;
 		}
 
-		// Three or more taps within one 1.5 s interval trigger the cheer and the speed lines. Any
-		// other interval clears the count only when it fires, so taps build up across intervals
-		// until the threshold is reached.
+		// Three or more taps within one 1.5 s interval trigger the cheer and the speed lines. Every
+		// interval clears the count when it fires, so taps don't build up across intervals.
 		if( tapCount >= 3 ){
 			tapCount = 0;
 			SingletonMonoBehaviourFast<GameManager>.Instance.CheerSE();
 			SingletonMonoBehaviourFast<GameManager>.Instance.objManager.intensiveLine.SetActive( true );
 		}else{
+			tapCount = 0;
 			SingletonMonoBehaviourFast<GameManager>.Instance.objManager.intensiveLine.SetActive( false );
 		}
 	}

@@ -623,7 +623,9 @@ public class UIManager : MonoBehaviour
 
 	public void OnShowAdHanzo(){
 		adHanzo.SetActive(true);
-		// Hides itself after 7 s unless hidden earlier.
+		// Hides itself after 7 s unless hidden earlier; a pending hide from an earlier showing is
+		// dropped first.
+		CancelInvoke("HideAdHanzo");
 		Invoke("HideAdHanzo", 7f);
 	}
 

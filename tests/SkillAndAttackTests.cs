@@ -22,6 +22,18 @@ public class SkillAndAttackTests
 	}
 
 	[Fact]
+	public void SpecialMoveCutOffByEquipTabPlaysWhenItCloses()
+	{
+		using (Play p = Play.Saved(1, 0, 3, "PlayerPrefsMySkill", 1, "PlayerPrefsSPGauge", 1f, "PlayerPrefsMokujinTuto", 1))
+		{
+			p.Do("wait 3.5\ncall UIManager.OnEquip\ncall GameManager.SPCutIn\nwait 4\ncall UIManager.RightUIClose\nwait 5");
+			Assert.Contains("[sound] katonSE", p.Out());
+			Assert.Empty(p.Dummies());
+			Assert.False(p.Gm.objManager.OnMoveCheck());
+		}
+	}
+
+	[Fact]
 	public void HengeTransformsAndUnlocksItsBookEntry()
 	{
 		for (int seed = 1; ; seed++)
@@ -55,6 +67,18 @@ public class SkillAndAttackTests
 			Assert.False(p.Gm.objManager.enemyAttackFlag);
 			Assert.Equal(0, Enumerable.Range(5, 6).Count(i => Scene.AllObjects().First(g => g.name == i.ToString()).activeSelf));
 			Assert.Contains("CountStart", p.Out());
+		}
+	}
+
+	[Fact]
+	public void OutbreakDueDuringRaceLeavesEnemyAttackForLater()
+	{
+		using (Play p = Play.Saved(1, 1000, 3, "PlayerPrefsRaceTuto", 1, "PlayerPrefsConsumeItem", 1))
+		{
+			p.Do("call UIManager.OnShowRace\ncall GameManager.useConsumeItem\ncall UIManager.OnShowFrog\ncall UIManager.OnCloseFrog\nwait 4");
+			Assert.DoesNotContain("StartEnemyAttack", p.Out());
+			p.Do("call UIManager.OnHideRace\ncall UIManager.OnShop\ncall UIManager.LeftUIClose\nwait 10");
+			Assert.Contains("StartEnemyAttack", p.Out());
 		}
 	}
 }

@@ -323,7 +323,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	/// </summary>
 	protected override void Awake()
 	{
-		UnityEngine.Debug.Log("GameManager : Awake");
+		Debug.Log("GameManager : Awake");
 		// With dResetFlag set, all PlayerPrefs are deleted before loading, so every key falls back
 		// to its default: level 1, story 0, debt 100000000.
 		if (dResetFlag)
@@ -341,13 +341,13 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 
 	private void Start()
 	{
-		UnityEngine.Debug.Log("GameManager : Start");
+		Debug.Log("GameManager : Start");
 		// These four UI anchors must exist at these exact child paths. FindChild returns null
 		// otherwise, and .position then throws.
-		Y_T = base.transform.FindChild("Camera/UIPanel/Top").position.y;
-		Y_B = base.transform.FindChild("Camera/UIPanel/Bottom").position.y;
-		X_L = base.transform.FindChild("Camera/UIPanel/LeftUI").position.x;
-		X_R = base.transform.FindChild("Camera/UIPanel/RightUI").position.x;
+		Y_T = transform.FindChild("Camera/UIPanel/Top").position.y;
+		Y_B = transform.FindChild("Camera/UIPanel/Bottom").position.y;
+		X_L = transform.FindChild("Camera/UIPanel/LeftUI").position.x;
+		X_R = transform.FindChild("Camera/UIPanel/RightUI").position.x;
 		// This is the diagonal from the top-left anchor to the bottom-right one. For example, from
 		// (-3, 5) to (3, -5) gives sqrt(36 + 100), about 11.66.
 		maxDistance = Vector2.Distance(new Vector2(X_L, Y_T), new Vector2(X_R, Y_B));
@@ -417,19 +417,19 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 
 	public void ShowAdLeftTab()
 	{
-		UnityEngine.Debug.Log("ShowAdLeftTab");
+		Debug.Log("ShowAdLeftTab");
 		ShowAdInter(10);
 	}
 
 	public void ShowAdRightTab()
 	{
-		UnityEngine.Debug.Log("ShowAdRightTab");
+		Debug.Log("ShowAdRightTab");
 		ShowAdInter(10);
 	}
 
 	public void ShowAdResult()
 	{
-		UnityEngine.Debug.Log("ShowAdResult");
+		Debug.Log("ShowAdResult");
 		ShowAdInter(10);
 	}
 
@@ -442,7 +442,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	{
 		if (storyNum != 0 && UnityEngine.Random.Range(0, 100) < percent)
 		{
-			UnityEngine.Debug.Log("ShowAdInter : " + percent);
+			Debug.Log("ShowAdInter : " + percent);
 			NendAdInterstitial.Instance.Show();
 		}
 	}
@@ -474,7 +474,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 		{
 			storyNum++;
 			PlayerPrefs.SetInt("PlayerPrefsStory", storyNum);
-			SingletonMonoBehaviourFast<GameManager>.Instance.dManager.OnStartDialog();
+			dManager.OnStartDialog();
 			GoogleAnalytics.Client.CreateHit(GoogleAnalyticsHitType.EVENT);
 			GoogleAnalytics.Client.SetEventCategory("GameProgress");
 			GoogleAnalytics.Client.SetEventAction("Tutorial End");
@@ -607,17 +607,11 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	/// </summary>
 	private float getNeedExpPercent()
 	{
-		float result;
 		if (myLevel < 10)
 		{
-			result = (float)myExp / exps[myLevel];
+			return myExp / exps[myLevel];
 		}
-		else
-		{
-			float num = (float)myLevel * 15f;
-			result = (float)myExp / num;
-		}
-		return result;
+		return myExp / (myLevel * 15f);
 	}
 
 	public void levelUP()
@@ -629,7 +623,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 		LvLabel.text = myLevel.ToString();
 		expBar.fillAmount = getNeedExpPercent();
 		LvupSE();
-		eManager.LvEffect((Vector2)objManager.player.transform.position);
+		eManager.LvEffect(objManager.player.transform.position);
 	}
 
 	public bool confirmCurrencyFree(int cost)
@@ -671,13 +665,13 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	/// </summary>
 	public void addComboBonusCurrencyFree(int combo)
 	{
-		int num = myLevel * tAddMoney * combo;
+		int bonus = myLevel * tAddMoney * combo;
 		if (spFlag)
 		{
 			spFlag = false;
-			num *= 5;
+			bonus *= 5;
 		}
-		addEffectCurrencyFree(num);
+		addEffectCurrencyFree(bonus);
 	}
 
 	/// <summary>
@@ -710,7 +704,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 			// The whole payment is taken, but only getNextRepay is subtracted from the debt.
 			if (getNextRepay() <= repay)
 			{
-				UnityEngine.Debug.Log("RePay OK Next Story");
+				Debug.Log("RePay OK Next Story");
 				// NextStoryStart must run before money is taken, because it reads getNextRepay
 				// while nowRepay still holds this chapter's partial payments.
 				NextStoryStart();
@@ -718,7 +712,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 			}
 			else
 			{
-				UnityEngine.Debug.Log("RePay OK");
+				Debug.Log("RePay OK");
 				nowRepay += repay;
 				addDebt(-repay);
 				useCurrencyFree(repay);
@@ -736,7 +730,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	{
 		if (confirmCurrencyFree(save))
 		{
-			UnityEngine.Debug.Log("Save OK");
+			Debug.Log("Save OK");
 			nowSave += save;
 			useCurrencyFree(save);
 			debtManager.setDebtNum();
@@ -755,7 +749,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 		// none, so successBuy unlocks an equip entry.
 		if (uiManager.rightUI == UIManager.RightUI.equip)
 		{
-			UnityEngine.Debug.Log("RightUI.equip");
+			Debug.Log("RightUI.equip");
 			price = mokujinPrice[num];
 			tempMainTab = TabManager.mainTabs.none;
 		}
@@ -766,7 +760,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 			switch (tempMainTab)
 			{
 			case TabManager.mainTabs.weapon:
-				UnityEngine.Debug.Log("Tabs Weapon");
+				Debug.Log("Tabs Weapon");
 				if (main)
 				{
 					price = mWeaponPrice[num];
@@ -777,7 +771,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 				}
 				break;
 			case TabManager.mainTabs.accessory:
-				UnityEngine.Debug.Log("Tabs Accessory");
+				Debug.Log("Tabs Accessory");
 				price = accessoryPrice[num];
 				break;
 			}
@@ -857,7 +851,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	private void ShowDelayPlusDialog()
 	{
 		ChangeBGM(PlayAudio.home, true);
-		UnityEngine.Debug.Log("OnPlusDialog : Normal");
+		Debug.Log("OnPlusDialog : Normal");
 		// Reads salary at the already incremented storyNum, so hanzoSalary needs one more entry
 		// than the number of chapters played.
 		dManager.OnPlusDialog(hanzoSalary[storyNum]);
@@ -880,7 +874,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	private void ShowDelayPlusDialog2()
 	{
 		ChangeBGM(PlayAudio.home, true);
-		UnityEngine.Debug.Log("OnPlusDialog : GET ACCESSORY");
+		Debug.Log("OnPlusDialog : GET ACCESSORY");
 		// Accessory 5 is the last entry in the tables, with price 1000000 and bonus 10.
 		AnLockAccessroy(5);
 		dManager.OnPlusDialog(hanzoSalary[storyNum], true);
@@ -890,12 +884,12 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	private void ShowDelayPlusDialog3()
 	{
 		ChangeBGM(PlayAudio.home, true);
-		UnityEngine.Debug.Log("OnPlusDialog : SELL ACCESSORY");
+		Debug.Log("OnPlusDialog : SELL ACCESSORY");
 		// The sell choice pays the chapter salary plus a fixed 12000000 instead of unlocking
 		// accessory 5.
-		int num = hanzoSalary[storyNum] + 12000000;
-		dManager.OnPlusDialog(num, false);
-		addHanzoSalary = num;
+		int salary = hanzoSalary[storyNum] + 12000000;
+		dManager.OnPlusDialog(salary, false);
+		addHanzoSalary = salary;
 	}
 
 	/// <summary>
@@ -1185,7 +1179,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 		{
 			if (mySkill == 1)
 			{
-				UnityEngine.Debug.Log("SPCutIn");
+				Debug.Log("SPCutIn");
 				// Compared with exactly 1, which works because spGaugeUP caps the value with Min
 				// at 1.
 				if (spGauge == 1f && objManager.OnSPAttackReady())
@@ -1249,17 +1243,17 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	{
 		if (res == ShowResult.Failed)
 		{
-			UnityEngine.Debug.Log("再生失敗");
+			Debug.Log("再生失敗");
 			uiManager.OnUnityAdsRateUPFailed();
 		}
 		else if (res == ShowResult.Skipped)
 		{
-			UnityEngine.Debug.Log("途中でスキップした");
+			Debug.Log("途中でスキップした");
 			uiManager.OnUnityAdsRateUPFailed();
 		}
 		else if (res == ShowResult.Finished)
 		{
-			UnityEngine.Debug.Log("最後まで再生した");
+			Debug.Log("最後まで再生した");
 			uiManager.OnUnityAdsRateUPFinished();
 		}
 	}
@@ -1280,17 +1274,17 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	{
 		if (res == ShowResult.Failed)
 		{
-			UnityEngine.Debug.Log("再生失敗");
+			Debug.Log("再生失敗");
 			uiManager.OnUnityAdsRefundFailed();
 		}
 		else if (res == ShowResult.Skipped)
 		{
-			UnityEngine.Debug.Log("途中でスキップした");
+			Debug.Log("途中でスキップした");
 			uiManager.OnUnityAdsRefundFailed();
 		}
 		else if (res == ShowResult.Finished)
 		{
-			UnityEngine.Debug.Log("最後まで再生した");
+			Debug.Log("最後まで再生した");
 			uiManager.OnUnityAdsRefundFinished();
 		}
 	}
@@ -1310,17 +1304,17 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	{
 		if (res == ShowResult.Failed)
 		{
-			UnityEngine.Debug.Log("再生失敗");
+			Debug.Log("再生失敗");
 			uiManager.HideAdHanzo();
 		}
 		else if (res == ShowResult.Skipped)
 		{
-			UnityEngine.Debug.Log("途中でスキップした");
+			Debug.Log("途中でスキップした");
 			uiManager.HideAdHanzo();
 		}
 		else if (res == ShowResult.Finished)
 		{
-			UnityEngine.Debug.Log("最後まで再生した");
+			Debug.Log("最後まで再生した");
 			dManager.OnMoneyDialog();
 			uiManager.HideAdHanzo();
 		}
@@ -1510,9 +1504,9 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager> {
 	{
 		if (LobiCoreBridge.IsReady())
 		{
-			// The callback goes by name through the GameObject named base.name, so
-			// SendRankingCallback must keep that name.
-			LobiRankingAPIBridge.SendRanking(base.name, "SendRankingCallback", "saveRanking", nowSave);
+			// The callback goes by name to this GameObject, so SendRankingCallback must keep
+			// that name.
+			LobiRankingAPIBridge.SendRanking(name, "SendRankingCallback", "saveRanking", nowSave);
 		}
 	}
 

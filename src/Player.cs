@@ -488,16 +488,16 @@ public class Player : MonoBehaviour {
     /// plain head at index 10.
     /// </summary>
     private Sprite getHeadSP() {
-        switch ((int)myaccess) {
-            case 0:
-            case 1:
-            case 3:
+        switch (myaccess) {
+            case MyAccessory.normal:
+            case MyAccessory.samurai:
+            case MyAccessory.fox:
                 return accessory0[10];
-            case 2:
+            case MyAccessory.gama:
                 return accessory2[10];
-            case 4:
+            case MyAccessory.oni:
                 return accessory4[10];
-            case 5:
+            case MyAccessory.hanzo:
                 return accessory5[10];
         }
         return accessory0[10];

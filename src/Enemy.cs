@@ -77,7 +77,7 @@ public class Enemy : MonoBehaviour
 		tweenFlag = true;
 
 		float nextX = Random.Range(SingletonMonoBehaviourFast<GameManager>.Instance.X_L, SingletonMonoBehaviourFast<GameManager>.Instance.X_R);
-		float nextZ = Random.Range(SingletonMonoBehaviourFast<GameManager>.Instance.Y_B, SingletonMonoBehaviourFast<GameManager>.Instance.Y_T);
+		float nextY = Random.Range(SingletonMonoBehaviourFast<GameManager>.Instance.Y_B, SingletonMonoBehaviourFast<GameManager>.Instance.Y_T);
 
 		if(nextX > myTrans.position.x){
 			myTrans.setScaleX(-1);
@@ -88,7 +88,7 @@ public class Enemy : MonoBehaviour
 		myAnime.Play("ninja_run");
 		// Z copies the target Y so lower objects draw in front. The id lets this one tween be
 		// killed on its own.
-		myTrans.DOMove(new Vector3(nextX, nextZ, nextZ), 2f).SetEase(Ease.Linear).OnComplete(OnMoveComplete).SetId("enemymove" + id);
+		myTrans.DOMove(new Vector3(nextX, nextY, nextY), 2f).SetEase(Ease.Linear).OnComplete(OnMoveComplete).SetId("enemymove" + id);
 	}
 
 	public void OnMoveComplete(){

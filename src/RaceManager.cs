@@ -177,13 +177,12 @@ public class RaceManager : MonoBehaviour {
 		// Three or more taps within one 1.5 s interval trigger the cheer and the speed lines. Every
 		// interval clears the count when it fires, so taps don't build up across intervals.
 		if( tapCount >= 3 ){
-			tapCount = 0;
 			SingletonMonoBehaviourFast<GameManager>.Instance.CheerSE();
 			SingletonMonoBehaviourFast<GameManager>.Instance.objManager.intensiveLine.SetActive( true );
 		}else{
-			tapCount = 0;
 			SingletonMonoBehaviourFast<GameManager>.Instance.objManager.intensiveLine.SetActive( false );
 		}
+		tapCount = 0;
 	}
 
 	public void tapYaleButton(){
